@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// Tapping it clears the stage.
+/// </summary>
+public class ClearItem : MonoBehaviour
+{
+    public void Cleck()
+    {
+        SingletonMonoBehaviour<SoundManager>.Instance.PlaySe("パパッ");
+        SingletonMonoBehaviour<GM>.Instance.GameClear();
+    }
+}
