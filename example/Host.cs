@@ -64,7 +64,7 @@ public class Host
         {
             return;
         }
-        var go = words.Length > 1 ? Find(words[1]) : null;
+        var go = words.Length > 1 ? Find(words[0] == "drag" ? "Slot" + words[1] : words[1]) : null;
         switch (words[0])
         {
             case "wait":
@@ -122,12 +122,11 @@ public class Host
                 Frame();
                 return;
             case "drag":
-                var slot = Find("Slot" + words[1]);
                 var target = Find(words[2]);
-                Vector3 from = slot.transform.position, to = ScreenPoint(target);
+                Vector3 from = go.transform.position, to = ScreenPoint(target);
                 Input.mousePosition = from;
                 Input.PressMouse();
-                slot.GetComponent<Button>().onClick.Invoke();
+                go.GetComponent<Button>().onClick.Invoke();
                 Frame();
                 for (int i = 1; i <= 6; i++)
                 {
@@ -189,10 +188,7 @@ public class Host
                 }
             }
             Walk(panel);
-            if (items.Count > 0)
-            {
-                lines.Add(panel.name + ": " + string.Join(" ", items));
-            }
+            lines.Add(panel.name + ": " + string.Join(" ", items));
         }
         var stage = Engine.SceneObjects().Where(g => g.activeInHierarchy && g.TryGetComponent(out BoxCollider c) && c.enabled).Select(g => g.name);
         lines.Add("stage: " + string.Join(", ", stage));
