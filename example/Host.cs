@@ -47,12 +47,13 @@ public class Host
         }
     }
 
-    /// <summary>The N-th active object of that name ("NAME" or "NAME#N"), active ones first.</summary>
+    /// <summary>"NAME#N": the N-th active object of that name; "NAME": the topmost (last) active one. Else an inactive one.</summary>
     public static GameObject Find(string name)
     {
         var parts = name.Split('#');
-        int n = parts.Length > 1 ? int.Parse(parts[1]) : 1;
-        return Engine.SceneObjects().Where(g => g.name == parts[0]).OrderBy(g => !g.activeInHierarchy).ElementAtOrDefault(n - 1);
+        var found = Engine.SceneObjects().Where(g => g.name == parts[0]).OrderBy(g => !g.activeInHierarchy).ToList();
+        int active = found.Count(g => g.activeInHierarchy);
+        return parts.Length > 1 ? found.ElementAtOrDefault(int.Parse(parts[1]) - 1) : found.ElementAtOrDefault(Math.Max(active - 1, 0));
     }
 
     Vector3 ScreenPoint(GameObject go) => Camera.main.WorldToScreenPoint(go.transform.position);

@@ -35,6 +35,7 @@ public class MyGamesUI : MonoBehaviour
         });
 
         gameObject.SetActive(true);
+        SingletonMonoBehaviour<GM>.Instance.UIOpenState();
 
         // Only the info text follows the language; titles and platform text stay as Start set
         // them.

@@ -44,8 +44,6 @@ public class RetryUI : MonoBehaviour
 
     private void ClearData()
     {
-        SingletonMonoBehaviour<GM>.Instance.ClearSave();
-
         // Hide and darken every slot first, so a null album leaves them all hidden and slots
         // beyond the album stay hidden.
         for(int i = 0; i < image.Length; i++)

@@ -105,14 +105,12 @@ public class UIManager : SingletonMonoBehaviour<UIManager>
         SingletonMonoBehaviour<GM>.Instance.UIOpenState();
     }
 
-    /// <summary>
-    /// Unlike the other panels, this does not call UIOpenState, so the game state and timer keep
-    /// running while it is open.
-    /// </summary>
     public void ReleaseNotesUIIns()
     {
         SingletonMonoBehaviour<SoundManager>.Instance.PlaySe("決定ボタンを押す2");
         releaseNotesUI.UIShow();
+
+        SingletonMonoBehaviour<GM>.Instance.UIOpenState();
     }
 
     public void AlbumIns()

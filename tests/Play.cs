@@ -37,4 +37,16 @@ public class Play
     public static GM Gm => SingletonMonoBehaviour<GM>.Instance;
     public static GameStateManager Save => SingletonMonoBehaviour<GameStateManager>.Instance;
     public int Count(string line) => Host.Log.Count(l => l == line);
+    public static string Text(string name) => Get<TMPro.TextMeshProUGUI>(name).text;
+    public static Transform Part(string name, string child) => Find(name).transform.Find(child);
+    public static PlayerInventory Inventory => UnityEngine.Object.FindAnyObjectByType<PlayerInventory>();
+
+    /// <summary>Records the area's first stages as cleared, as earlier play would have.</summary>
+    public static void ClearStages(string area, int count)
+    {
+        for (int i = 0; i < count; i++)
+        {
+            Save.StageClear(area, i.ToString());
+        }
+    }
 }
