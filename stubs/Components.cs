@@ -15,17 +15,15 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
         public static double timeAsDouble { get; internal set; }
-        public static float time => (float)timeAsDouble;
         public static int frameCount { get; internal set; }
     }
 
-    public enum KeyCode { None, Space, Return, Escape, Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9, LeftControl, LeftShift }
+    public enum KeyCode { None, Alpha5, LeftControl }
 
     /// <summary>The host sets the pointer and keys for each frame; presses and releases last one frame.</summary>
     public static class Input
     {
         public static Vector3 mousePosition;
-        public static bool mouseHeld;
         static bool pressed, released;
         static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
 
@@ -34,8 +32,8 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
 
-        public static void PressMouse() { pressed = mouseHeld = true; }
-        public static void ReleaseMouse() { released = true; mouseHeld = false; }
+        public static void PressMouse() { pressed = true; }
+        public static void ReleaseMouse() { released = true; }
 
         public static void SetKey(KeyCode key, bool isHeld)
         {
@@ -59,7 +57,6 @@ namespace UnityEngine
         {
             EndFrame();
             held.Clear();
-            mouseHeld = false;
         }
     }
 

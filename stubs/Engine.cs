@@ -17,12 +17,11 @@ namespace UnityEngine
         static readonly Dictionary<(Type, string), MethodInfo[]> methods = new Dictionary<(Type, string), MethodInfo[]>();
 
         /// <summary>Keeps a GameObject out of the scene, as a prefab: no lifecycle, not found by FindObjectsByType.</summary>
-        public static T MakePrefab<T>(T go) where T : Object
+        public static GameObject MakePrefab(GameObject go)
         {
-            var g = go as GameObject ?? ((Component)(Object)go).gameObject;
-            g.transform.SetParent(null);
-            roots.Remove(g);
-            g.isPrefab = true;
+            go.transform.SetParent(null);
+            roots.Remove(go);
+            go.isPrefab = true;
             return go;
         }
 
@@ -156,11 +155,7 @@ namespace UnityEngine
                 object[] args = m.GetParameters().Length == 0 ? null : new object[] { argument ?? 0 };
                 try
                 {
-                    var result = m.Invoke(c, args);
-                    if (result is IEnumerator routine && c is MonoBehaviour mb)
-                    {
-                        StartCoroutine(mb, routine);
-                    }
+                    m.Invoke(c, args);
                 }
                 catch (TargetInvocationException e)
                 {
