@@ -66,27 +66,22 @@ public class MenuTests
         var p = new Play();
         Play.ClearStages("Tuto", 7);
         Play.Save.StageClear("Forest", "0");
-        string[] screens = { "StageSelect", "Album", "Story" };
-        foreach (var screen in screens)
+        void Check(bool open)
         {
-            p.Run("click " + screen);
-            Assert.False(Play.Get<Button>("Forest").interactable);
-            Assert.True(Play.Part("Forest", "Lock").gameObject.activeSelf);
-            Assert.False(Play.Part("Tuto", "Clear").gameObject.activeSelf);
-            Assert.False(Play.Part("Forest", "Clear").gameObject.activeSelf);
-            p.Run("click Close", "wait 0.5");
+            foreach (var screen in new[] { "StageSelect", "Album", "Story" })
+            {
+                p.Run("click " + screen);
+                Assert.Equal(open, Play.Get<Button>("Forest").interactable);
+                Assert.Equal(!open, Play.Part("Forest", "Lock").gameObject.activeSelf);
+                Assert.Equal(open, Play.Part("Tuto", "Clear").gameObject.activeSelf);
+                Assert.Equal(open, Play.Part("Forest", "Clear").gameObject.activeSelf);
+                p.Run("click Close", "wait 0.5");
+            }
         }
+        Check(false);
         Play.Save.StageClear("Tuto", "7");
         Play.Save.StageClear("Forest", "1");
-        foreach (var screen in screens)
-        {
-            p.Run("click " + screen);
-            Assert.True(Play.Get<Button>("Forest").interactable);
-            Assert.False(Play.Part("Forest", "Lock").gameObject.activeSelf);
-            Assert.True(Play.Part("Tuto", "Clear").gameObject.activeSelf);
-            Assert.True(Play.Part("Forest", "Clear").gameObject.activeSelf);
-            p.Run("click Close", "wait 0.5");
-        }
+        Check(true);
     }
 
     [Fact]
