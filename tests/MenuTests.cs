@@ -11,14 +11,18 @@ public class MenuTests
     [Fact]
     public void OptionsSetVolumesAndLanguageAndTheNextStartRestoresTheVolumes()
     {
+        float seVolume = -1;
+        System.Action<AudioSource, AudioClip, float> played = (source, clip, volume) => seVolume = source.loop ? seVolume : volume;
+        AudioSource.Played += played;
         var p = new Play().Run("click Option", "set BGM 0.8", "set SE 0.1", "set Language 0");
         string dir = Application.persistentDataPath;
         Assert.Equal(0.8f, Play.Gm.bgmVolume);
-        Assert.Equal(0.1f, Play.Gm.seVolume);
         Assert.Equal(0.8f, Play.Find("SoundManager").GetComponents<AudioSource>().First(a => a.loop).volume);
         Assert.Equal("ステージをえらぶ", Play.Text("StartLabel"));
         Assert.Equal("言語", Play.Text("LangLabel"));
         p.Run("click Close", "wait 0.5");
+        AudioSource.Played -= played;
+        Assert.Equal(0.1f, seVolume);
         Assert.False(Play.Shown("OptionUI"));
 
         new Play(saveDir: dir).Run("click Option");

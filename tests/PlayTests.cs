@@ -136,6 +136,20 @@ public class PlayTests
     }
 
     [Fact]
+    public void TheCameraGoesBackToItsStartOnAGimmickEventAndOnAStageLoad()
+    {
+        var p = new Play().Stage("Tuto", 1);
+        var camera = Camera.main.transform;
+        camera.position = new Vector3(3, 0, -10);
+        p.Run("tap Box", "wait 0.6");
+        Assert.Equal(new Vector3(0, 0, -10), camera.position);
+
+        camera.position = new Vector3(3, 0, -10);
+        p.Run("wait 0.6", "click StageRetry", "click RetryYes", "wait 1");
+        Assert.Equal(new Vector3(0, 0, -10), camera.position);
+    }
+
+    [Fact]
     public void TheHallHidesTheArrowPlaysItsStartAnimationAndGivesItsItemOnce()
     {
         var p = new Play();
