@@ -35,7 +35,8 @@ namespace UnityEngine
             return !t.gameObject.isPrefab && !t.gameObject.destroyed;
         }
 
-        static IEnumerable<GameObject> Tree(GameObject go)
+        /// <summary>The GameObject and all below it, in hierarchy order.</summary>
+        public static IEnumerable<GameObject> Tree(GameObject go)
         {
             yield return go;
             foreach (var c in go.transform.children.ToList())
@@ -130,7 +131,7 @@ namespace UnityEngine
         }
 
         static IEnumerable<T> Behaviours<T>() where T : Behaviour
-            => SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).Where(b => b.enabled);
+            => Object.FindObjectsByType<T>(FindObjectsSortMode.None).Where(b => b.enabled);
 
         static MethodInfo[] Methods(Type type, string name)
         {
