@@ -382,6 +382,7 @@ public class AreaStageSelectUI : MonoBehaviour
         }
 
         createdButtons.Clear(); // 念のためリストもリセット
+        oldSelectNum = -1;
 
 
         List<StageData> stageDatas;

@@ -167,14 +167,14 @@ public class StoryUI : MonoBehaviour
 
             ins.transform.Find("Select").gameObject.SetActive(false);
             ins.transform.Find("Lock").gameObject.SetActive(true);
-            // Stage i unlocks when the stage saved under key i is cleared; for example, button 3
-            // (i = 2) checks key "2". Stage 0 is always open.
+            // Stage i unlocks when the previous stage (key i - 1) is cleared; for example, button 3
+            // (i = 2) checks key "1". Stage 0 is always open.
             if (i == 0)
             {
                 ins.transform.Find("Lock").gameObject.SetActive(false);
 
             }
-            else if (SingletonMonoBehaviour<GameStateManager>.Instance.IsStageCleared(st, i.ToString()))
+            else if (SingletonMonoBehaviour<GameStateManager>.Instance.IsStageCleared(st, (i - 1).ToString()))
             {
                 ins.transform.Find("Lock").gameObject.SetActive(false);
 

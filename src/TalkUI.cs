@@ -151,7 +151,8 @@ public class TalkUI : MonoBehaviour
             }
             if (dialogue[index].left)
             {
-                left.sprite = dialogue[index].charaImage;
+                // A line without a portrait (narration) shows the no-character sprite.
+                left.sprite = dialogue[index].charaImage != null ? dialogue[index].charaImage : noCharaSprite;
                 left.color = Color.white;
                 right.color = new Color(0.7f, 0.7f, 0.7f, 1f);
 
@@ -166,7 +167,7 @@ public class TalkUI : MonoBehaviour
             }
             else
             {
-                right.sprite = dialogue[index].charaImage;
+                right.sprite = dialogue[index].charaImage != null ? dialogue[index].charaImage : noCharaSprite;
                 right.color = Color.white;
                 left.color = new Color(0.7f, 0.7f, 0.7f, 1f);
 

@@ -86,6 +86,9 @@ public class MenuTests
         Play.Save.StageClear("Tuto", "7");
         Play.Save.StageClear("Forest", "1");
         Check(true);
+
+        p.Run("click StageSelect", "click Tuto", "click StageButton(Clone)#8", "click AreaBack", "click Forest", "click StageButton(Clone)#1");
+        Assert.True(Play.Part("StageButton(Clone)#1", "Select").gameObject.activeSelf);
     }
 
     [Fact]
@@ -170,7 +173,13 @@ public class MenuTests
     [Fact]
     public void StoryReplaysTheOpeningTalkInTheChosenLanguageAndReturnsWithoutStartingTheStage()
     {
-        var p = new Play(SystemLanguage.Japanese).Run("click Story", "click Tuto", "click StageButton(Clone)#1", "wait 1.5");
+        var p = new Play(SystemLanguage.Japanese);
+        Play.Save.StageClear("Tuto", "0");
+        p.Run("click Story", "click Tuto");
+        Assert.False(Play.Part("StageButton(Clone)#2", "Lock").gameObject.activeSelf);
+        Assert.True(Play.Part("StageButton(Clone)#3", "Lock").gameObject.activeSelf);
+
+        p.Run("click StageButton(Clone)#1", "wait 1.5");
         Assert.True(Play.Shown("TalkUI"));
         Assert.Equal("ミナ", Play.Text("Name"));
         Assert.Equal("ここはどこ？", Play.Text("Dialogue"));

@@ -10,7 +10,9 @@ public class PlayTests
     [Fact]
     public void AStageLoadsBehindAFadeAndItsTalkStartsPlay()
     {
-        var p = new Play().Run("click StageSelect", "click Tuto", "click StageButton(Clone)#1", "click Start");
+        var p = new Play();
+        Play.Gm.GetStageDataBaseName("Tuto").stages[0].startTalks.talks[2].charaImage = null;
+        p.Run("click StageSelect", "click Tuto", "click StageButton(Clone)#1", "click Start");
         Assert.Equal("FadeOut", Play.Get<Animator>("Fade").currentState);
         p.Run("wait 2.5");
         Assert.True(Play.Shown("Door"));
@@ -30,7 +32,11 @@ public class PlayTests
         Assert.Equal(new Color(0.7f, 0.7f, 0.7f), left.color);
         Assert.Equal(-50f, right.rectTransform.anchoredPosition.y);
 
-        p.Run("click Next", "click Next", "click Skip", "wait 2");
+        p.Run("click Next", "wait 0.5");
+        Assert.Equal("OK!", Play.Text("Dialogue"));
+        Assert.Equal("NoChara", left.sprite.name);
+
+        p.Run("click Skip", "wait 2");
         Assert.True(Play.Shown("StartBanner"));
         p.Run("wait 2");
         Assert.False(Play.Shown("StartBanner"));
