@@ -14,7 +14,7 @@ public class BarrageGimmick : MonoBehaviour
 
     private int count = 0;
 
-    public void Cleck()
+    public void Click()
     {
         count++;
         SingletonMonoBehaviour<SoundManager>.Instance.PlaySe("パッ");
@@ -24,7 +24,7 @@ public class BarrageGimmick : MonoBehaviour
 
         if (count == tapCount)
         {
-            tapGimmick.Cleck();
+            tapGimmick.Click();
         }
     }
 }

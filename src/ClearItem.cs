@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class ClearItem : MonoBehaviour
 {
-    public void Cleck()
+    public void Click()
     {
         SingletonMonoBehaviour<SoundManager>.Instance.PlaySe("パパッ");
         SingletonMonoBehaviour<GM>.Instance.GameClear();

@@ -28,11 +28,11 @@ public class DropArea : MonoBehaviour
 
         if (itemName == requiredItemName)
         {
-            clearGimmick.Cleck();
+            clearGimmick.Click();
         }
         else
         {
-            missGimmick.Cleck();
+            missGimmick.Click();
         }
     }
 }

@@ -20,7 +20,7 @@ public class Item : MonoBehaviour
     /// Taken into the inventory: the collider is off while the item is held, and EndDragItem turns
     /// it back on.
     /// </summary>
-    public void Cleck()
+    public void Click()
     {
         originalGameObject = gameObject;
 

@@ -187,17 +187,17 @@ public class PlayerInventory : MonoBehaviour
             }
             if (hit.collider.TryGetComponent(out TapGimmick tapGimmick))
             {
-                tapGimmick.Cleck();
+                tapGimmick.Click();
                 return;
             }
             if(hit.collider.TryGetComponent(out ClearItem clearItem))
             {
-                clearItem.Cleck();
+                clearItem.Click();
                 return;
             }
             if (hit.collider.TryGetComponent(out BarrageGimmick barrageGimmick))
             {
-                barrageGimmick.Cleck();
+                barrageGimmick.Click();
                 return;
             }
         }
@@ -219,7 +219,7 @@ public class PlayerInventory : MonoBehaviour
             // stays where it is in the scene.
             if (inventorySlots[i] == null)
             {
-                itemToAdd.Cleck();
+                itemToAdd.Click();
 
                 inventorySlots[i] = itemToAdd;
                 // The item is parked at itemPos. A failed drop returns it there.

@@ -117,10 +117,10 @@ public class StageSettingManager : SingletonMonoBehaviour<StageSettingManager>
         {
             return;
         }
-        // The button is hidden before Cleck so it cannot be tapped again. uiClear must already be
+        // The button is hidden before Click so it cannot be tapped again. uiClear must already be
         // set by UIClearButton or HintHideGimmick.
         uiDesButton.transform.parent.gameObject.SetActive(false);
-        uiClear.Cleck();
+        uiClear.Click();
         uiClear = null;
     }
 
@@ -162,7 +162,7 @@ public class StageSettingManager : SingletonMonoBehaviour<StageSettingManager>
     public void HintHideClear()
     {
         // This path does not check the game state and does not clear uiClear.
-        uiClear.Cleck();
+        uiClear.Click();
     }
 
     //ゲームチェック

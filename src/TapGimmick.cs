@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Cleck starts the "Gimmick" animation. AnimeEnd finishes the tap, applying show and hide lists
-/// and any clear or miss that Cleck recorded.
+/// Click starts the "Gimmick" animation. AnimeEnd finishes the tap, applying show and hide lists
+/// and any clear or miss that Click recorded.
 /// </summary>
 public class TapGimmick : MonoBehaviour
 {
@@ -42,9 +42,9 @@ public class TapGimmick : MonoBehaviour
         anime = GetComponent<Animator>();
     }
 
-    public void Cleck()
+    public void Click()
     {
-        // Cleck calls UIOpenState and AnimeEnd calls UIOpenStateEnd, so the two are paired around
+        // Click calls UIOpenState and AnimeEnd calls UIOpenStateEnd, so the two are paired around
         // the animation.
         SingletonMonoBehaviour<GM>.Instance.UIOpenState();
         anime.Play("Gimmick", 0, 0.0f);

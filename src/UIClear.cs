@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// A clear triggered from a UI button. Cleck plays "Clear", and AnimeEnd always ends in GameClear.
+/// A clear triggered from a UI button. Click plays "Clear", and AnimeEnd always ends in GameClear.
 /// </summary>
 public class UIClear : MonoBehaviour
 {
@@ -18,7 +18,7 @@ public class UIClear : MonoBehaviour
         anime = GetComponent<Animator>();
     }
 
-    public void Cleck()
+    public void Click()
     {
         SingletonMonoBehaviour<GM>.Instance.UIOpenState();
         anime.Play("Clear", 0, 0.0f);
