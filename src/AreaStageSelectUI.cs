@@ -93,7 +93,7 @@ public class AreaStageSelectUI : MonoBehaviour
             GameObject clear = areaButtons[i].transform.Find("Clear").gameObject;
             clear.SetActive(false);
             // An area with no stages gives -1, so stage "-1" is asked about.
-            int stageCount = SingletonMonoBehaviour<GM>.
+            int lastIndex = SingletonMonoBehaviour<GM>.
                 Instance.
                 GetStageDataBaseName(areaButtons[i].name).
                 stages.Count - 1;
@@ -101,7 +101,7 @@ public class AreaStageSelectUI : MonoBehaviour
             if (SingletonMonoBehaviour<GameStateManager>.
                 Instance.IsStageCleared
                 (areaButtons[i].name,
-                stageCount.ToString()))
+                lastIndex.ToString()))
             {
                 clear.SetActive(true);
             }

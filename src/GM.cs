@@ -56,7 +56,7 @@ public class GM : SingletonMonoBehaviour<GM>
     /// <summary>
     /// Advances only while NowState is Game and is reset to 0 by GameInit.
     /// </summary>
-    float gameTIme;
+    float gameTime;
 
 
     [Header("各ステージのデータ")]
@@ -80,7 +80,7 @@ public class GM : SingletonMonoBehaviour<GM>
 
     public float GetGameTime()
     {
-        return gameTIme;
+        return gameTime;
     }
 
     public StageDataBase GetStageDataBase()
@@ -456,9 +456,9 @@ public class GM : SingletonMonoBehaviour<GM>
     #endregion
 
     /// <summary>
-    /// Ignored while a story is already showing. stageName is used as a stage index.
+    /// Ignored while a story is already showing.
     /// </summary>
-    public void StoryCheck(string areaName, int stageName)
+    public void StoryCheck(string areaName, int stageNum)
     {
         if(showStory)
         {
@@ -466,15 +466,15 @@ public class GM : SingletonMonoBehaviour<GM>
         }
 
         showStory = true;
-        StartCoroutine(StoryShow(areaName, stageName));
+        StartCoroutine(StoryShow(areaName, stageNum));
     }
 
-    IEnumerator StoryShow(string areaName, int stageName)
+    IEnumerator StoryShow(string areaName, int stageNum)
     {
         SingletonMonoBehaviour<UIManager>.Instance.fadeAnime.Play("FadeOut");
         yield return new WaitForSeconds(1);
         SingletonMonoBehaviour<UIManager>.Instance.fadeAnime.Play("FadeIN");
-        SingletonMonoBehaviour<UIManager>.Instance.talkUI.SetDialogue(GetStageDataBaseName(areaName).stages[stageName].startTalks);
+        SingletonMonoBehaviour<UIManager>.Instance.talkUI.SetDialogue(GetStageDataBaseName(areaName).stages[stageNum].startTalks);
     }
 
     IEnumerator StoryEnd()
@@ -517,7 +517,7 @@ public class GM : SingletonMonoBehaviour<GM>
     /// </summary>
     public void GameInit()
     {
-        gameTIme = 0;
+        gameTime = 0;
         SingletonMonoBehaviour<UIManager>.Instance.hintUI.HintInit();
         SingletonMonoBehaviour<SoundManager>.Instance.PlayBgm("2_23_AM_2");
     }
@@ -607,7 +607,7 @@ public class GM : SingletonMonoBehaviour<GM>
             return;
         }
 
-        gameTIme += Time.deltaTime;
+        gameTime += Time.deltaTime;
 
         if (testGame)
         {

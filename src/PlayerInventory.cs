@@ -99,33 +99,33 @@ public class PlayerInventory : MonoBehaviour
             // Hovering casts with unlimited range, while pickup and drop cast only 100 units.
             RaycastHit[] raycastHits = Physics.RaycastAll(mainCamera.ScreenPointToRay(Input.mousePosition), float.PositiveInfinity);
             Array.Sort(raycastHits, (x, y) => x.distance.CompareTo(y.distance));
-            DraggINArea hitAreas = null;
+            DraggINArea hitArea = null;
 
             // OnDropLogic runs on every DraggINArea under the pointer on every frame. Hits are
-            // sorted nearest first, so hitAreas ends up as the farthest area.
+            // sorted nearest first, so hitArea ends up as the farthest area.
             foreach (RaycastHit hit in raycastHits)
             {
                 if (hit.collider.gameObject != currentDraggingItemGameObject
                     && hit.collider.gameObject.TryGetComponent(out DraggINArea area))
                 {
-                    hitAreas = area;
+                    hitArea = area;
                     area.OnDropLogic(currentDraggingItem);
                 }
             }
 
-            if (hitAreas != null)
+            if (hitArea != null)
             {
                 // When the item moves straight from one area to another, AreaOut for the old area
                 // runs before AreaIN for the new one.
                 if (currentDraggINArea == null
-                    || currentDraggINArea != hitAreas)
+                    || currentDraggINArea != hitArea)
                 {
                     if(currentDraggINArea != null )
                     {
                         currentDraggingItem.AreaOut();
                     }
 
-                    currentDraggINArea = hitAreas;
+                    currentDraggINArea = hitArea;
                     currentDraggingItem.AreaIN();
                 }
             }

@@ -52,26 +52,26 @@ public class RetryUI : MonoBehaviour
             image[i].color = Color.black;
         }
 
-        Sprite[] sA = SingletonMonoBehaviour<GM>.Instance.GetAlbumSprite();
+        Sprite[] sprites = SingletonMonoBehaviour<GM>.Instance.GetAlbumSprite();
 
-        if (sA == null)
+        if (sprites == null)
             return;
 
-        List<int> unl = SingletonMonoBehaviour<GM>.Instance.GetAlbumUnlock();
+        List<int> unlockNum = SingletonMonoBehaviour<GM>.Instance.GetAlbumUnlock();
 
         // Each sprite index also indexes image, so image needs at least as many entries as the
         // album has sprites or this throws. Every shown image needs a Button component.
-        for(int i = 0; i < sA.Length; i++)
+        for(int i = 0; i < sprites.Length; i++)
         {
             image[i].gameObject.SetActive(true);
-            image[i].sprite = sA[i];
+            image[i].sprite = sprites[i];
 
             Button button = image[i].GetComponent<Button>();
             button.interactable = false;
 
             // Locked pictures keep the black tint and a non-interactable button; only indices in
             // the unlock list turn white and clickable.
-            if(unl.Contains(i))
+            if(unlockNum.Contains(i))
             {
                 image[i].color = Color.white;
                 button.interactable = true;

@@ -70,23 +70,23 @@ public class StoryUI : MonoBehaviour
     {
         for (int i = 0; i < areaButtons.Count; i++)
         {
-            GameObject button = areaButtons[i].transform.Find("Lock").gameObject;
-            Button b = areaButtons[i].GetComponent<Button>();
+            GameObject lockObj = areaButtons[i].transform.Find("Lock").gameObject;
+            Button button = areaButtons[i].GetComponent<Button>();
 
-            button.SetActive(true);
-            b.interactable = false;
+            lockObj.SetActive(true);
+            button.interactable = false;
 
             // Clearing stage "7" of "Tuto" unlocks every area; the "Tuto" area itself is always
             // open.
             if (SingletonMonoBehaviour<GameStateManager>.Instance.IsStageCleared("Tuto", 7.ToString()))
             {
-                button.SetActive(false);
-                b.interactable = true;
+                lockObj.SetActive(false);
+                button.interactable = true;
             }
             if (areaButtons[i].name == "Tuto")
             {
-                button.SetActive(false);
-                b.interactable = true;
+                lockObj.SetActive(false);
+                button.interactable = true;
 
             }
 
@@ -95,9 +95,9 @@ public class StoryUI : MonoBehaviour
 
             // The last stage index marks an area as cleared; for example, 5 stages means checking
             // stage "4".
-            int c = SingletonMonoBehaviour<GM>.Instance.GetStageDataBaseName(areaButtons[i].name).stages.Count - 1;
+            int lastIndex = SingletonMonoBehaviour<GM>.Instance.GetStageDataBaseName(areaButtons[i].name).stages.Count - 1;
 
-            if (SingletonMonoBehaviour<GameStateManager>.Instance.IsStageCleared(areaButtons[i].name, c.ToString()))
+            if (SingletonMonoBehaviour<GameStateManager>.Instance.IsStageCleared(areaButtons[i].name, lastIndex.ToString()))
             {
                 clear.SetActive(true);
             }

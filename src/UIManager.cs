@@ -151,7 +151,7 @@ public class UIManager : SingletonMonoBehaviour<UIManager>
     /// baseObj and mainGameObj pair by index, so mainGameObj needs at least baseObj.Length entries.
     /// Everything is hidden first, then only one side is shown.
     /// </summary>
-    public void ChangeGame(bool b)
+    public void ChangeGame(bool inGame)
     {
         for (int i = 0; i < baseObj.Length; i++)
         {
@@ -159,7 +159,7 @@ public class UIManager : SingletonMonoBehaviour<UIManager>
             mainGameObj[i].SetActive(false);
         }
 
-        if (b == true)
+        if (inGame)
         {
             for (int i = 0; i < baseObj.Length; i++)
             {
