@@ -185,8 +185,6 @@ public class AreaStageSelectUI : MonoBehaviour
         int albumCount = 0;
         int albumCollectedCount = 0;
 
-        string areaN = areaName;
-
         List<StageData> stages = SingletonMonoBehaviour<GM>.
             Instance.
             GetStageDataBaseName(areaName).
@@ -199,7 +197,7 @@ public class AreaStageSelectUI : MonoBehaviour
         {
             if (SingletonMonoBehaviour<GameStateManager>.
                 Instance.
-                IsStageCleared(areaN, j.ToString()))
+                IsStageCleared(areaName, j.ToString()))
             {
                 stageClearCount++;
             }
@@ -215,7 +213,7 @@ public class AreaStageSelectUI : MonoBehaviour
 
             for (int g = 0; g < albumS.Length; g++)
             {
-                if (SingletonMonoBehaviour<GameStateManager>.Instance.GetCheckUnlock(areaN, j.ToString(), g))
+                if (SingletonMonoBehaviour<GameStateManager>.Instance.GetCheckUnlock(areaName, j.ToString(), g))
                 {
                     albumCollectedCount++;
                 }
@@ -269,11 +267,8 @@ public class AreaStageSelectUI : MonoBehaviour
 
         canvasGroup.DOFade(0, 0.2f).SetUpdate(true).OnComplete(() =>
         {
-            {
-                gameObject.SetActive(false);
-                SingletonMonoBehaviour<GM>.Instance.UIOpenStateEnd();
-            }
-
+            gameObject.SetActive(false);
+            SingletonMonoBehaviour<GM>.Instance.UIOpenStateEnd();
         });
     }
 
@@ -385,8 +380,7 @@ public class AreaStageSelectUI : MonoBehaviour
         oldSelectNum = -1;
 
 
-        List<StageData> stageDatas;
-        stageDatas = SingletonMonoBehaviour<GM>.Instance.GetStageDataBase().stages;
+        List<StageData> stageDatas = SingletonMonoBehaviour<GM>.Instance.GetStageDataBase().stages;
         for (int i = 0; i < stageDatas.Count; i++)
         {
             GameObject newButton = Instantiate(buttonPrefab, buttonPar);
@@ -395,7 +389,7 @@ public class AreaStageSelectUI : MonoBehaviour
 
             newButton.transform.Find("Num").gameObject.GetComponent<TextMeshProUGUI>().text = (i + 1).ToString();
             newButton.transform.Find("Album").gameObject.GetComponent<TextMeshProUGUI>().text =
-            (SingletonMonoBehaviour<GameStateManager>.Instance.GetCollectedItemCount(st, i.ToString())).ToString() +
+            SingletonMonoBehaviour<GameStateManager>.Instance.GetCollectedItemCount(st, i.ToString()).ToString() +
             "/" + stageDatas[i].albumData.albumSprite.Length.ToString();
 
             // Stages without pictures show a blank instead of "0/0".

@@ -39,11 +39,8 @@ public class DataUI : MonoBehaviour
 
         canvasGroup.DOFade(0, 0.2f).SetUpdate(true).OnComplete(() =>
         {
-            {
-                gameObject.SetActive(false);
-                SingletonMonoBehaviour<GM>.Instance.UIOpenStateEnd();
-            }
-
+            gameObject.SetActive(false);
+            SingletonMonoBehaviour<GM>.Instance.UIOpenStateEnd();
         });
     }
 }

@@ -62,7 +62,7 @@ public class HintUI : MonoBehaviour
 
         for (int i = 0; i < texts.Length; i++)
         {
-            textMeshProUGUI.text += ((i + 1).ToString() + ", " + texts[i] + "\n");
+            textMeshProUGUI.text += (i + 1).ToString() + ", " + texts[i] + "\n";
 
         }
 

@@ -28,8 +28,7 @@ public class LangTextUI : MonoBehaviour
 
     public void ChangeLang()
     {
-        string changeText = SingletonMonoBehaviour<GM>.Instance.langJP ? jpText : engText;
-        textMeshProUGUI.text = changeText;
+        textMeshProUGUI.text = SingletonMonoBehaviour<GM>.Instance.langJP ? jpText : engText;
     }
 
 }

@@ -73,7 +73,7 @@ public class OptionUI : MonoBehaviour
     public void ChangeLang()
     {
         // Any dropdown entry other than 0 selects English.
-        SingletonMonoBehaviour<GM>.Instance.langJP = dropdown.value == 0 ? true : false;
+        SingletonMonoBehaviour<GM>.Instance.langJP = dropdown.value == 0;
         SingletonMonoBehaviour<GM>.Instance.NotifyLangChanged();
     }
 }

@@ -104,9 +104,8 @@ public class TalkUI : MonoBehaviour
         // 元の画像サイズを取得して、UI要素のサイズを設定
         uiImage.SetNativeSize();
 
-        // 画像の幅と高さを取得
+        // 画像の幅を取得
         int width = Mathf.RoundToInt(uiImage.sprite.rect.width);
-        int height = Mathf.RoundToInt(uiImage.sprite.rect.height);
 
         // 幅に応じて位置オフセットを変更
         float yOffset = 0;
