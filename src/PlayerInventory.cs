@@ -17,16 +17,16 @@ public class PlayerInventory : MonoBehaviour
     /// <summary>現在ドラッグ中のスロットのインデックス。</summary>
     private int currentDraggingSlotIndex = -1;
 
-    /// <summary>
-    /// Remembers which DraggINArea the dragged item is over, so AreaIN and AreaOut fire only when
-    /// that area changes and not on every frame.
-    /// </summary>
     [Header("カメラ")]
     /// <summary>使用するメインカメラ。</summary>
     public Camera mainCamera;
 
     private Item currentDraggingItem;
     private GameObject currentDraggingItemGameObject;
+    /// <summary>
+    /// Remembers which DraggINArea the dragged item is over, so AreaIN and AreaOut fire only when
+    /// that area changes and not on every frame.
+    /// </summary>
     private DraggINArea currentDraggINArea;
     /// <summary>
     /// Holds the dragged sprite's own sortingOrder while it is raised to 50, so EndDragItem can put

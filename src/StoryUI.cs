@@ -6,8 +6,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Area and stage select screen; area buttons are built once, then only their lock and clear marks
-/// are refreshed on later opens.
+/// Story replay screen; area buttons are built once, then only their lock and clear marks are
+/// refreshed on later opens.
 /// </summary>
 public class StoryUI : MonoBehaviour
 {
